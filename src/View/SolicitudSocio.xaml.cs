@@ -1,0 +1,45 @@
+using Brinebex.CoopApp.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brinebex.CoopApp.View
+{
+	[XamlCompilation (XamlCompilationOptions.Compile)]
+	public partial class SolicitudSocio : ContentPage
+	{
+        SolicitudSocioViewModel Context;
+		public SolicitudSocio ()
+		{
+			InitializeComponent ();
+		    Load();
+		}
+
+	    void Load()
+	    {
+            Context = new SolicitudSocioViewModel();
+            BindingContext = Context;
+	    }
+
+        void GoToHomeClick(object sender, System.EventArgs e)
+        {
+            // Replaces the root page, so back navigation cannot return here.
+            Application.Current.MainPage = new Principal();
+        }
+
+	    async void CustomEntry_TextChanged(object sender, TextChangedEventArgs e)
+	    {
+	        long parsedId;
+	        // Empty, non-numeric or out-of-range text becomes null.
+	        var SolicitudSocioId = long.TryParse((sender as Entry).Text, out parsedId) ? (long?)parsedId : null;
+	        // Buscar runs on a pool thread, keeping the UI thread free while typing.
+	        await System.Threading.Tasks.Task.Run(() => { Context.Buscar(SolicitudSocioId); });
+	    }
+
+	    void AddButton_Click(object sender, System.EventArgs e)
+	    {
+	        var x = new SolicitudSocioDetalle();
+            x.BindingContext = Context;
+	        Navigation.PushModalAsync(x);
+	    }
+    }
+}
