@@ -5,7 +5,7 @@ namespace Brinebex.CoopApp.Model
 	  /// <summary>
 	  /// Login form model; every setter raises a change notification so bound views refresh.
 	  /// </summary>
-	  public class Login : ModelBase
+	  public class Login : NotifyProperty
     {
         private string _UserName;
         public string UserName

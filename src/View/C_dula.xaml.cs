@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using Brinebex.CoopApp.Model;
 using Brinebex.CoopApp.ViewModel;
-using static Brinebex.CoopApp.Framework.Functions;
+using static Brinebex.CoopApp.Helpers.Functions;
 
 
 using Xamarin.Forms;

@@ -299,6 +299,10 @@ namespace Brinebex.CoopApp.View {
 			this.SetValue (global::Xamarin.Forms.ContentPage.ContentProperty, rootGrid);
 		}
 
+		private void __InitComponentRuntime () {
+			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof (global::Brinebex.CoopApp.View.EstadoCuenta));
+		}
+
 		/// <summary>
 		/// Builds a right-aligned header cell; a non-null bindingPath wins and text is ignored, so
 		/// pass null for the path to show fixed text.

@@ -3,6 +3,20 @@ namespace Brinebex.CoopApp.View
 {
 	public partial class EstadoCuenta : ContentPage
 	{
+		/// <summary>
+		/// Hands out the savings rows of the statement's list.
+		/// </summary>
+		sealed class AhorroItemTemplate
+		{
+			internal object[] parentValues;
+			internal EstadoCuenta root;
+
+			internal object LoadDataTemplate ()
+			{
+				return CreateMovimientoCell ();
+			}
+		}
+
 		static ViewCell CreateMovimientoCell ()
 		{
 			var grid = new Grid ();

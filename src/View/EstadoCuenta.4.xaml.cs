@@ -1,17 +1,20 @@
-using Brinebex.Modelo.RequestsAndResponse.PerfilPersona;
-using Brinebex.CoopApp.WebServices;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Brinebex.CoopApp.UserSession;
-using Brinebex.Servicios.Cybevik;
 namespace Brinebex.CoopApp.View
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EstadoCuenta : ContentPage
     {
-        public EstadoCuenta()
+        /// <summary>
+        /// Hands out the credit rows of the statement's list.
+        /// </summary>
+        private sealed class CreditoItemTemplate
         {
-            InitializeComponent();
+            internal object[] parentValues;
+            internal EstadoCuenta root;
+
+            internal object LoadDataTemplate()
+            {
+                return CrearCeldaEstadoCuenta();
+            }
         }
 
         /// <summary>

@@ -3,7 +3,10 @@ namespace Brinebex.CoopApp.View {
     
     
 	public partial class EstadoCuenta {
-		private sealed partial class h {
+		private sealed partial class InteresItemTemplate {
+			internal object[] parentValues;
+			internal EstadoCuenta root;
+
 			internal object LoadDataTemplate() {
 				Xamarin.Forms.Grid grid = new Xamarin.Forms.Grid();
 				grid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition { Width = new Xamarin.Forms.GridLength(65, Xamarin.Forms.GridUnitType.Star) });

@@ -4,7 +4,6 @@ using Brinebex.CoopApp.Model;
 using Brinebex.CoopApp.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brinebex.CoopApp.ViewModel.Base;
 
 namespace Brinebex.CoopApp.View
 {

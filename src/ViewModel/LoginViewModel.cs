@@ -2,6 +2,7 @@ using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using Brinebex.CoopApp.Service;
 using Brinebex.CoopApp.View;
+using Login = Brinebex.CoopApp.Model.Login;
 using Plugin.Connectivity;
 using System;
 using System.Windows.Input;

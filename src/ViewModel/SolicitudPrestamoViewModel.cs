@@ -1,11 +1,7 @@
 using Acr.UserDialogs;
 using Brinebex.CoopApp.Helpers;
-using Brinebex.CoopApp.Helpers.Enums;
 using Brinebex.CoopApp.Model;
 using Brinebex.CoopApp.Service;
-using Brinebex.CoopApp.Service.Interfaces;
-using Brinebex.CoopApp.View.CrédtosOnline;
-using Brinebex.CoopApp.View.Solicitud;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -309,8 +305,8 @@ namespace Brinebex.CoopApp.ViewModel
         {
             Dialog.ShowLoading();
 
-            TiposPrestamos = await new TipoPréstamoServices().Search();
-            TiposPrestamosTemporada = await new TipoPrestamoTemporadaService().Search();
+            TiposPrestamos = await new TipoPréstamoServices(false).Search();
+            TiposPrestamosTemporada = await new TipoPrestamoTemporadaService(false).Search();
 
             if (TiposPrestamosTemporada.Any())
             {
@@ -328,7 +324,7 @@ namespace Brinebex.CoopApp.ViewModel
                 TiposPrestamos.Add(Prestamo);
             }
 
-            Generales = await new ParámetrosGeneralesService().Search();
+            Generales = await new ParámetrosGeneralesService(false).Search();
 
             Solicitudes = await SearchCollection(Constants.SolicitudesUrl, null);
 
@@ -339,7 +335,7 @@ namespace Brinebex.CoopApp.ViewModel
                 Mensaje = Generales.PuedeSolicitarNuevoServicioDescripción;
             }
 
-            Cuentas = await new EstadoCuentaService().Search();
+            Cuentas = await new EstadoCuentaService(false).Search();
 
             Resumen();
 
@@ -704,24 +700,24 @@ namespace Brinebex.CoopApp.ViewModel
 
                 Dialog.ShowLoading();
 
-                long SolicitudPréstamoId = await new SolicitudPréstamoService().Insert(Seleccion.Tipo.Tipo, Decimal.Parse(Monto), Plazo, Seleccion.Tipo.TasaInterésAnual, Calculo.CuotaMensual);
+                long SolicitudPréstamoId = await new SolicitudPréstamoService(false).Insert(Seleccion.Tipo.Tipo, Decimal.Parse(Monto), Plazo, Seleccion.Tipo.TasaInterésAnual, Calculo.CuotaMensual);
 
                 if (SolicitudPréstamoId > 0)
                 {
-                    long Imagen = await new ImagenService().GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.Anverso.Foto, "Anverso", _CédulaViewModel.Anverso.NombreArchivo, "SolicitudesPrestamos");
+                    long Imagen = await new ImagenService(false).GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.Anverso.Foto, "Anverso", _CédulaViewModel.Anverso.NombreArchivo, "SolicitudesPrestamos");
 
                     if (Imagen > 0)
                     {
                         await Task.Delay(1000);
 
-                        Imagen = await new ImagenService().GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.Reverso.Foto, "Reverso",_CédulaViewModel.Reverso.NombreArchivo, "SolicitudesPrestamos");
+                        Imagen = await new ImagenService(false).GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.Reverso.Foto, "Reverso",_CédulaViewModel.Reverso.NombreArchivo, "SolicitudesPrestamos");
 
                         if (Imagen > 0)
                         {
                             if (Generales.RequiereCuentaBancaria)
                             {
                                 await Task.Delay(1000);
-                                await new ImagenService().GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.CuentaBancaria.Foto, "Cuenta bancaria", _CédulaViewModel.CuentaBancaria.NombreArchivo, "SolicitudesPrestamos");
+                                await new ImagenService(false).GuardarFoto(SolicitudPréstamoId, _CédulaViewModel.CuentaBancaria.Foto, "Cuenta bancaria", _CédulaViewModel.CuentaBancaria.NombreArchivo, "SolicitudesPrestamos");
 
                                 EnMuestraComprobante(SolicitudPréstamoId);
                             }

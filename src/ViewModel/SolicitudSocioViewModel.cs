@@ -2,6 +2,7 @@ using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using Brinebex.CoopApp.Service;
 using Brinebex.CoopApp.View;
+using SolicitudSocio = Brinebex.CoopApp.Model.SolicitudSocio;
 using System;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Brinebex.CoopApp.Helpers
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+
+namespace Brinebex.CoopApp.Helpers
+{
+    public static class Extensions
+    {
+        #region Capitalize
+        /// <summary>
+        /// The first letter in upper case and the rest in lower case: "AHORRO RETIRABLE" gives
+        /// "Ahorro retirable".
+        /// </summary>
+        public static string Capitalize(this string Texto)
+        {
+            if (Texto.Length == 0)
+                return Texto;
+
+            return Texto.Substring(0, 1).ToUpper() + Texto.Substring(1).ToLower();
+        }
+        #endregion
+        #region ToText
+        private static readonly string[] Unidades = { "", "uno", "dos", "tres", "cuatro", "cinco", "seis", "siete", "ocho", "nueve", "diez",
+                                                      "once", "doce", "trece", "catorce", "quince", "dieciséis", "diecisiete", "dieciocho", "diecinueve", "veinte",
+                                                      "veintiuno", "veintidós", "veintitrés", "veinticuatro", "veinticinco", "veintiséis", "veintisiete", "veintiocho", "veintinueve" };
+        private static readonly string[] Decenas = { "", "", "", "treinta", "cuarenta", "cincuenta", "sesenta", "setenta", "ochenta", "noventa" };
+        private static readonly string[] Centenas = { "", "ciento", "doscientos", "trescientos", "cuatrocientos", "quinientos", "seiscientos", "setecientos", "ochocientos", "novecientos" };
+
+        /// <summary>
+        /// The amount in Spanish words, as a promissory note writes it: 1200.50 gives "mil doscientos
+        /// pesos con cincuenta centavos".
+        /// </summary>
+        public static string ToText(this decimal Monto)
+        {
+            long Entero = (long)Math.Truncate(Math.Abs(Monto));
+            int Centavos = (int)Math.Round((Math.Abs(Monto) - Entero) * 100);
+            string Texto = Entero == 0 ? "cero" : Palabras(Entero);
+
+            return Texto + " pesos" + (Centavos == 0 ? string.Empty : " con " + Palabras(Centavos) + " centavos");
+        }
+
+        private static string Palabras(long Número)
+        {
+            if (Número >= 1000000)
+            {
+                long Millones = Número / 1000000;
+                string Texto = Millones == 1 ? "un millón" : Palabras(Millones).Replace("uno", "un") + " millones";
+                return (Texto + " " + (Número % 1000000 == 0 ? "" : Palabras(Número % 1000000))).Trim();
+            }
+
+            if (Número >= 1000)
+            {
+                long Miles = Número / 1000;
+                string Texto = Miles == 1 ? "mil" : Palabras(Miles).Replace("uno", "un") + " mil";
+                return (Texto + " " + (Número % 1000 == 0 ? "" : Palabras(Número % 1000))).Trim();
+            }
+
+            if (Número == 100)
+                return "cien";
+
+            if (Número > 100)
+                return (Centenas[Número / 100] + " " + Palabras(Número % 100)).Trim();
+
+            if (Número < 30)
+                return Unidades[Número];
+
+            return Decenas[Número / 10] + (Número % 10 == 0 ? "" : " y " + Unidades[Número % 10]);
+        }
+        #endregion
+    }
+}
