@@ -142,7 +142,8 @@ public sealed class Almacén
         var t = TransaccionesCrédito(m, cuenta);
         var otorgado = t.Where(x => x.Tipo == "OTORGAMIENTO").Sum(x => x.Monto);
         var pagado = t.Where(x => x.Tipo == "PAGO NOMINA").Sum(x => x.Monto);
-        return otorgado > 0 ? Math.Round(pagado * 100 / otorgado, 2) : 0m;
+        // A fraction of 1: the app shows it with the format "P" (0.4167 shows as 41.67 %).
+        return otorgado > 0 ? Math.Round(pagado / otorgado, 4) : 0m;
     }
     #endregion
 
