@@ -32,9 +32,17 @@ namespace Brinebex.CoopApp.Helpers
         {
             long Entero = (long)Math.Truncate(Math.Abs(Monto));
             int Centavos = (int)Math.Round((Math.Abs(Monto) - Entero) * 100);
-            string Texto = Entero == 0 ? "cero" : Palabras(Entero);
+            string Texto = Entero == 0 ? "cero" : Un(Palabras(Entero));
 
-            return Texto + " pesos" + (Centavos == 0 ? string.Empty : " con " + Palabras(Centavos) + " centavos");
+            return Texto + " pesos" + (Centavos == 0 ? string.Empty : " con " + Un(Palabras(Centavos)) + " centavos");
+        }
+
+        /// <summary>
+        /// "uno" before a noun is "un" ("veintiuno" is "veintiún"): "treinta y un mil", "veintiún pesos".
+        /// </summary>
+        private static string Un(string Texto)
+        {
+            return Texto.Replace("veintiuno", "veintiún").Replace("uno", "un");
         }
 
         private static string Palabras(long Número)
@@ -42,14 +50,14 @@ namespace Brinebex.CoopApp.Helpers
             if (Número >= 1000000)
             {
                 long Millones = Número / 1000000;
-                string Texto = Millones == 1 ? "un millón" : Palabras(Millones).Replace("uno", "un") + " millones";
+                string Texto = Millones == 1 ? "un millón" : Un(Palabras(Millones)) + " millones";
                 return (Texto + " " + (Número % 1000000 == 0 ? "" : Palabras(Número % 1000000))).Trim();
             }
 
             if (Número >= 1000)
             {
                 long Miles = Número / 1000;
-                string Texto = Miles == 1 ? "mil" : Palabras(Miles).Replace("uno", "un") + " mil";
+                string Texto = Miles == 1 ? "mil" : Un(Palabras(Miles)) + " mil";
                 return (Texto + " " + (Número % 1000 == 0 ? "" : Palabras(Número % 1000))).Trim();
             }
 

@@ -457,12 +457,14 @@ namespace Brinebex.CoopApp.ViewModel
 
             Seleccion = Item;
 
-            Meses = new List<byte>();
+            List<byte> Lista = new List<byte>();
 
             for (byte i = 0; i < Seleccion.Tipo.PlazoMáximo + 1; i++)
             {
-                Meses.Add(i);
+                Lista.Add(i);
             }
+
+            Meses = Lista;
 
 
             #region Refinanciado
