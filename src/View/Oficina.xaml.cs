@@ -47,7 +47,7 @@ namespace Brinebex.CoopApp.View
                     try
                     {
                         var NewCenter = Context.OficinaSeleccionada;
-                        MapControl.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(NewCenter.Longitud, NewCenter.Latitud), Distance.FromMiles(2)));
+                        MapControl.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(NewCenter.Latitud, NewCenter.Longitud), Distance.FromMiles(2)));
                     }
                     catch (Exception)
                     {

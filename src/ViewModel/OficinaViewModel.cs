@@ -96,7 +96,7 @@ namespace Brinebex.CoopApp.ViewModel
                     Type = PinType.Generic,
                     Label = Oficina.Nombre,
                     Address = Oficina.Dirección,
-                    Position = new Position(Oficina.Longitud, Oficina.Latitud)
+                    Position = new Position(Oficina.Latitud, Oficina.Longitud)
                 };
 
                 Pins.Add(O);

@@ -17,7 +17,7 @@ namespace Brinebex.CoopApp.ViewModel
     public class ReclamaciónViewModel : ViewModelBase<Reclamación>
     {
         private ObservableCollection<Reclamación> _Reclamaciones;
-        private ObservableCollection<ReclamaciónRespuesta> _Respuestas;
+        private ObservableCollection<ReclamaciónRespuesta> _Respuestas = new ObservableCollection<ReclamaciónRespuesta>();
         private ObservableCollection<ReclamaciónDetalle> _Model;
         private string _Texto;
         private string _Mensaje;
@@ -238,8 +238,8 @@ namespace Brinebex.CoopApp.ViewModel
         }
 
         /// <summary>
-        /// Every 5 seconds fetches all replies, adds the ones with unseen ids, and marks their
-        /// complaints as answered (Estado 2); it stops once no complaint is open.
+        /// Every 5 seconds fetches all replies, adds the ones with unseen ids to the listed
+        /// complaints, and marks those as answered (Estado 2); it stops once no complaint is open.
         /// </summary>
         private async void BuscarRespuestas()
         {
@@ -264,7 +264,7 @@ namespace Brinebex.CoopApp.ViewModel
                     {
                         if (ReclamaciónRespuestas.Any())
                         {
-                            var Nuevas = ReclamaciónRespuestas.Where(r => !Respuestas.Select(R => R.ReclamaciónRespuestaId).Contains(r.ReclamaciónRespuestaId));
+                            var Nuevas = ReclamaciónRespuestas.Where(r => !Respuestas.Select(R => R.ReclamaciónRespuestaId).Contains(r.ReclamaciónRespuestaId) && Reclamaciones.Any(F => F.ReclamaciónId == r.ReclamaciónId));
                             if (Nuevas.Any())
                             {
                                 foreach (var Item in Nuevas)

@@ -154,8 +154,7 @@ public sealed class TipoReclamación
 }
 
 /// <summary>
-/// An office. As the app reads them (new Position(Longitud, Latitud), whose first argument is
-/// the latitude), Longitud carries the latitude and Latitud the longitude.
+/// An office.
 /// </summary>
 public sealed class Oficina
 {
