@@ -121,16 +121,16 @@ namespace CoopApp.Tests
 
         [Theory]
         [InlineData(10000002, false, 3900)]  // 6% of 65,000
-        [InlineData(10000002, true, 1300)]   // 2% with a "préstamo inversión" (10000011) still owed
+        [InlineData(10000002, true, 1300)]   // 2% with a credit of the same type still owed
         [InlineData(10000007, false, 200)]
-        public async Task MínimoDelNuevoAhorroSegúnElTipo(int Tipo, bool ConPréstamoInversión, decimal Mínimo)
+        public async Task MínimoDelNuevoAhorroSegúnElTipo(int Tipo, bool ConCrédito, decimal Mínimo)
         {
             Tocar(await AbrirAhorros(await IngresarAsync("jperez", "clave123")), "AddButton.png");
             var Página = Plataforma.PáginaActual;
             var Vm = (SolicitudAhorroViewModel)Página.BindingContext;
             await Esperar(() => Vm.TiposAhorros != null);
-            if (ConPréstamoInversión)
-                Vm.EstadoCuenta.Créditos.Add(new Crédito { Tipo = 10000011, BalanceCapital = 50000 });
+            if (ConCrédito)
+                Vm.EstadoCuenta.Créditos.Add(new Crédito { Tipo = Tipo, BalanceCapital = 50000 });
 
             Buscar<ListView>(Página).First().SelectedItem = Vm.TiposAhorros.Single(T => T.TipoAhorroId == Tipo);
             Assert.Equal(Mínimo, Vm.Minimo);

@@ -285,10 +285,10 @@ namespace Brinebex.CoopApp.ViewModel
                     }
                 case 10000002:
                     {
-                        // 2% of the prior gross salary when the member has a type 10000011 credit
-                        // (as in VariaciónAhorroViewModel) with capital still owed, otherwise 6%. Example:
+                        // Loan-type savings use 2% of the prior gross salary when the member has a
+                        // credit of the same type with capital still owed, otherwise 6%. Example:
                         // a salary of 50,000 gives 1,000 or 3,000.
-                        double Porcentaje = (EstadoCuenta.Créditos?.Count > 0 && EstadoCuenta.Créditos.Any(A => A.Tipo == 10000011 && A.BalanceCapital > 0)) ? 0.02 : 0.06;
+                        double Porcentaje = (EstadoCuenta.Créditos?.Count > 0 && EstadoCuenta.Créditos.Any(A => A.Tipo == 10000002 && A.BalanceCapital > 0)) ? 0.02 : 0.06;
                         Minimo = EstadoCuenta.Sueldo.SueldoBrutoAnterior * Convert.ToDecimal(Porcentaje);                        
                         break;
                     }
