@@ -19,6 +19,12 @@ namespace CoopApp.Tests
         async Task<SolicitudPréstamo> AbrirListaAsync(string Usuario, string Clave)
         {
             Tocar(await IngresarAsync(Usuario, Clave), "SolicitudPrestamo.png");
+            return await ListaAsync();
+        }
+
+        /// <summary>The list of loan types on screen, once loaded.</summary>
+        static async Task<SolicitudPréstamo> ListaAsync()
+        {
             var Lista = await Esperar(() => Plataforma.PáginaActual as SolicitudPréstamo);
             await Esperar(() => ((SolicitudPréstamoViewModel)Lista.BindingContext).Model);
             return Lista;
@@ -47,8 +53,9 @@ namespace CoopApp.Tests
         [Fact]
         public async Task PréstamoDeTemporadaDesdeElMenúHastaElComprobanteConPagaréYFotos()
         {
-            var Lista = await AbrirListaAsync("mrodriguez", "maria2026");
-            var Página = await LlenarAsync(Lista, 10000020, "20000", "12");
+            // Back to the list once first: the next request still reaches the note and the photos.
+            Tocar(await LlenarAsync(await AbrirListaAsync("mrodriguez", "maria2026"), 10000020, "20000", "12"), "HomeBack.png");
+            var Página = await LlenarAsync(await ListaAsync(), 10000020, "20000", "12");
             var VM = (SolicitudPréstamoViewModel)Página.BindingContext;
             Assert.Equal("Información", Plataforma.ÚltimaAlerta.Título); // bank account voucher notice
 
@@ -137,8 +144,12 @@ namespace CoopApp.Tests
         [Fact]
         public async Task PuedeCalcularElPréstamoDeTemporadaSoloEnSusEscalones()
         {
-            var Página = await LlenarAsync(await AbrirListaAsync("mrodriguez", "maria2026"), 10000020, "5000", "6");
+            Solicitar(await AbrirListaAsync("mrodriguez", "maria2026"), 10000020).SendClicked();
+            var Página = await Esperar(() => Plataforma.PáginaActual as SolicitudPréstamoDetalle);
             var Calcular = Botón(Página, "Calcular");
+            Calcular.SendClicked(); // enabled on a fresh page, but with no months nor amount nothing is calculated
+            Assert.Null(((SolicitudPréstamoViewModel)Página.BindingContext).Calculo);
+            Buscar<Picker>(Página).Single().SelectedIndex = 6;
             var Monto = Entrada(Página, "Monto");
 
             var Habilitado = new[] { "5000", "12500", "15000", "2500", "30000", "35000" }

@@ -14,11 +14,16 @@ namespace CoopApp.Tests
     {
         public RetirosTests(ServidorFixture Fixture) : base(Fixture) { }
 
-        // Principal's withdrawal icon: the accounts page, loaded, and the row cells its ListView builds.
+        // Principal's withdrawal icon and the accounts page.
         async Task<(SolicitudRetiroAhorroViewModel Vm, Xamarin.Forms.View[] Filas)> AbrirRetiros(string Usuario, string Clave)
         {
             Tocar(await IngresarAsync(Usuario, Clave), "RETIRODEAHORROS.png");
-            var Página = Assert.IsType<SolicitudesRetirosAhorros>(Plataforma.PáginaActual);
+            return await Cargar(Assert.IsType<SolicitudesRetirosAhorros>(Plataforma.PáginaActual));
+        }
+
+        // The accounts page once loaded, and the row cells its ListView builds.
+        static async Task<(SolicitudRetiroAhorroViewModel Vm, Xamarin.Forms.View[] Filas)> Cargar(SolicitudesRetirosAhorros Página)
+        {
             var Vm = (SolicitudRetiroAhorroViewModel)Página.BindingContext;
             await Esperar(() => Vm.Generales != null);
             var Celdas = ((ITemplatedItemsView<Cell>)Buscar<ListView>(Página).Single()).TemplatedItems;
@@ -72,6 +77,17 @@ namespace CoopApp.Tests
             var Imágenes = Servidor.Almacén.Imágenes.Where(I => I.Entidad == "SolicitudesRetirosAhorros" && I.ReferenciaId == Retiro.SolicitudRetiroAhorroId);
             Assert.Equal(new[] { "Anverso", "Reverso", "Cuenta bancaria" }, Imágenes.Select(I => I.Nombre));
             Assert.All(Imágenes, I => Assert.NotEmpty(I.Data));
+        }
+
+        [Fact]
+        public async Task TrasVolverALaListaLasFotosSeAbren()
+        {
+            var (_, Filas) = await AbrirRetiros("jperez", "clave123");
+            Tocar(Retirar(Filas, 200102, "5000"), "HomeBack.png");
+            (_, Filas) = await Cargar(Assert.IsType<SolicitudesRetirosAhorros>(Plataforma.PáginaActual));
+
+            Botón(Retirar(Filas, 200102, "5000"), "Solicitar").Command.Execute(null);
+            Assert.IsType<Cédula>(Plataforma.PáginaActual);
         }
 
         [Theory]

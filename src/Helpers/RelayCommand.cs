@@ -23,7 +23,8 @@ namespace Brinebex.CoopApp.Helpers
 
         public void Execute(object Parameter)
         {
-            _Acción();
+            if (CanExecute(Parameter))
+                _Acción();
         }
 
         public void RaiseCanExecuteChanged()

@@ -31,7 +31,7 @@ namespace Brinebex.CoopApp.View
                     Context.Guardar(ViewModel);
                 };
 
-                Navigation.PushModalAsync(Page);
+                Application.Current.MainPage.Navigation.PushModalAsync(Page);
             };
 
             Context.MuestraComprobante += (s, e) =>
@@ -49,7 +49,7 @@ namespace Brinebex.CoopApp.View
                 // The promissory note gets the view model from the event sender, not the captured
                 // Context.
                 Pagare Page = new Pagare(s as SolicitudPréstamoViewModel);
-                Navigation.PushModalAsync(Page);
+                Application.Current.MainPage.Navigation.PushModalAsync(Page);
             };
         }
 

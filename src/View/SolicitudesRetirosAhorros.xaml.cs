@@ -31,7 +31,7 @@ namespace Brinebex.CoopApp.View
 
 				// Shown modally so that closing the identity page raises Disappearing, which hands
 				// its view model to Guardar.
-				Navigation.PushModalAsync(Cedula); 
+				Application.Current.MainPage.Navigation.PushModalAsync(Cedula); 
 			};
 
 			Context.MuestraComprobante += (s, e) => {
