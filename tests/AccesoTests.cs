@@ -30,8 +30,8 @@ namespace CoopApp.Tests
             var Principal = await IngresarAsync("jperez", "clave123");
 
             int Hora = DateTime.Now.Hour;
-            string Saludo = Hora < 12 ? "Buenos días" : Hora < 18 ? "Buenas tardes" : "Buenas noches";
-            Assert.Contains(Buscar<Label>(Principal), L => L.Text == Saludo + " juan pérez martínez santo domingo este");
+            string Saludo = Hora < 12 ? "Buenos Días" : Hora < 18 ? "Buenas Tardes" : "Buenas Noches";
+            Assert.Contains(Buscar<Label>(Principal), L => L.Text == Saludo + " Juan Pérez Martínez Santo Domingo Este");
         }
 
         [Theory]

@@ -98,7 +98,7 @@ namespace CoopApp.Tests
             var Recibo = (ComprobanteViewModel)(await Esperar(() => Plataforma.PáginaActual as Comprobante)).BindingContext;
             var Solicitud = Servidor.Almacén.SolicitudesAhorros.Single(S => S.SolicitudAhorroId.ToString() == Recibo.Numero);
             Assert.Equal((1002, 10000008, 750m, (byte)1), (Solicitud.CódigoSocio, Solicitud.TipoAhorroId, Solicitud.Monto, Solicitud.Estado));
-            Assert.Equal(("Solicitud de nuevo ahorro", "Ahorro vacacional"), (Recibo.Tipo, Recibo.Servicio));
+            Assert.Equal(("Solicitud de nuevo ahorro", "Ahorro Vacacional"), (Recibo.Tipo, Recibo.Servicio));
             AsertarImágenes("SolicitudesAhorros", Solicitud.SolicitudAhorroId);
         }
 

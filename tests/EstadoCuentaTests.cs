@@ -48,7 +48,7 @@ namespace CoopApp.Tests
             Assert.Equal(new[] { 200101, 200102, 200103 }, Ahorros.Select(A => A.CodigoCuenta));
             Assert.Equal(3 * 45, Listas[0].HeightRequest);
             Assert.Equal(new[] { "1,950.00", "1,950.00", "85,000.00", "Aportaciones" }, Fila(Listas[0], Ahorros[0]));
-            Assert.Equal(new[] { "2,880.77", "2,880.77", "35,000.00", "408.33", "Préstamo educativo" }, Fila(Listas[1], Créditos[0]));
+            Assert.Equal(new[] { "2,880.77", "2,880.77", "35,000.00", "408.33", "Préstamo Educativo" }, Fila(Listas[1], Créditos[0]));
             Assert.Equal(new[] { "APORTACIONES", "2024", "3,890.25" }, Fila(Listas[2], Intereses[0]));
 
             Listas[0].SelectedItem = Ahorros[1];
@@ -56,7 +56,7 @@ namespace CoopApp.Tests
             var VmAhorro = (EstadoCuentaAhorroViewModel)PáginaAhorro.BindingContext;
             await Esperar(() => VmAhorro.Model);
             Assert.Equal(6, VmAhorro.Model.Count);
-            Assert.Contains("Ahorro retirable", Textos(PáginaAhorro));
+            Assert.Contains("Ahorro Retirable", Textos(PáginaAhorro));
 
             Tocar(PáginaAhorro, "HomeBack.png");
             await Esperar(() => Plataforma.PáginaActual == Página);

@@ -120,8 +120,8 @@ namespace CoopApp.Tests
             var Página = await Abrir<SolicitudSocio>("Solicitud.png");
             var Contexto = (SolicitudSocioViewModel)Página.BindingContext;
             var Solicitudes = await Esperar(() => Contexto.Solicitudes);
-            Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 101 && S.Tipo == "Nuevo préstamo" && S.SubTipo == "Préstamo inversión");
-            Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 201 && S.Tipo == "Nueva cuenta de ahorro" && S.SubTipo == "Ahorro vacacional");
+            Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 101 && S.Tipo == "Nuevo préstamo" && S.SubTipo == "Préstamo Inversión");
+            Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 201 && S.Tipo == "Nueva cuenta de ahorro" && S.SubTipo == "Ahorro Vacacional");
             await Esperar(() => { try { return Contexto.TiposSolicitudes; } catch (ArgumentNullException) { return null; } });
 
             Assert.True(Buscar<Image>(Página).Single(I => (I.Source as FileImageSource)?.File == "AddButton.png").IsVisible);

@@ -166,6 +166,9 @@ namespace CoopApp.Tests
         [InlineData("112976.34", "ciento doce mil novecientos setenta y seis pesos con treinta y cuatro centavos")]
         [InlineData("2500000", "dos millones quinientos mil pesos")]
         [InlineData("0.99", "cero pesos con noventa y nueve centavos")]
+        [InlineData("1", "un peso")]
+        [InlineData("5050.01", "cinco mil cincuenta pesos con un centavo")]
+        [InlineData("1000000", "un millón de pesos")]
         public void ToTextEscribeElMontoEnPalabras(string Monto, string Texto)
         {
             Assert.Equal(Texto, decimal.Parse(Monto, CultureInfo.InvariantCulture).ToText());

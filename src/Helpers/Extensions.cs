@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Brinebex.CoopApp.Helpers
 {
@@ -6,15 +7,12 @@ namespace Brinebex.CoopApp.Helpers
     {
         #region Capitalize
         /// <summary>
-        /// The first letter in upper case and the rest in lower case: "AHORRO RETIRABLE" gives
-        /// "Ahorro retirable".
+        /// The first letter of each word in upper case and the rest in lower case: "AHORRO RETIRABLE"
+        /// gives "Ahorro Retirable".
         /// </summary>
         public static string Capitalize(this string Texto)
         {
-            if (Texto.Length == 0)
-                return Texto;
-
-            return Texto.Substring(0, 1).ToUpper() + Texto.Substring(1).ToLower();
+            return string.Join(" ", Texto.ToLower().Split(' ').Select(Palabra => Palabra.Length == 0 ? Palabra : Palabra.Substring(0, 1).ToUpper() + Palabra.Substring(1)));
         }
         #endregion
         #region ToText
@@ -26,7 +24,7 @@ namespace Brinebex.CoopApp.Helpers
 
         /// <summary>
         /// The amount in Spanish words, as a promissory note writes it: 1200.50 gives "mil doscientos
-        /// pesos con cincuenta centavos".
+        /// pesos con cincuenta centavos"; one is "un peso", "un centavo", and an exact million "un millón de pesos".
         /// </summary>
         public static string ToText(this decimal Monto)
         {
@@ -34,7 +32,9 @@ namespace Brinebex.CoopApp.Helpers
             int Centavos = (int)Math.Round((Math.Abs(Monto) - Entero) * 100);
             string Texto = Entero == 0 ? "cero" : Un(Palabras(Entero));
 
-            return Texto + " pesos" + (Centavos == 0 ? string.Empty : " con " + Un(Palabras(Centavos)) + " centavos");
+            string Pesos = Entero == 1 ? " peso" : Entero >= 1000000 && Entero % 1000000 == 0 ? " de pesos" : " pesos";
+
+            return Texto + Pesos + (Centavos == 0 ? string.Empty : " con " + Un(Palabras(Centavos)) + (Centavos == 1 ? " centavo" : " centavos"));
         }
 
         /// <summary>
