@@ -116,11 +116,10 @@ namespace CoopApp.Tests
 
             Plataforma.RespuestaAlerta = true; // "Acepto"
             VM.GuardarCommand.Execute(null);
-            var Nueva = await Esperar(() => Plataforma.PáginaActual as SolicitudPréstamo);
+            var Nueva = await ListaAsync();
             var Guardada = Servidor.Almacén.SolicitudesPréstamos.Last();
             Assert.Equal((1001, 10000009, 100000m, (byte)24, VM.Calculo.CuotaMensual), (Guardada.CódigoSocio, Guardada.Tipo, Guardada.Monto, Guardada.Plazo, Guardada.Cuota));
 
-            await Esperar(() => ((SolicitudPréstamoViewModel)Nueva.BindingContext).Model);
             Assert.False(Solicitar(Nueva, 10000009).IsEnabled);
             Assert.Equal("Usted tiene una solicitud de Préstamo gerencial pendiente de aprobación.", ((SolicitudPréstamoViewModel)Nueva.BindingContext).Mensaje);
         }
