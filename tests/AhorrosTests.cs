@@ -51,6 +51,27 @@ namespace CoopApp.Tests
             Assert.All(Imágenes, I => Assert.Equal(File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "Plugin.Media", I.Descripción + ".jpg")), I.Data));
         }
 
+        /// <summary>The savings page when one of the server's answers fails, on a server of its own.</summary>
+        public class FallaAlCargar : PruebaApp
+        {
+            public FallaAlCargar(ServidorFixture Fixture) : base(Fixture) { }
+
+            [Theory]
+            [InlineData("jperez", "clave123", false)]     // the pending changes fail
+            [InlineData("mrodriguez", "maria2026", true)] // the general parameters fail
+            public async Task LaCargaSeOcultaYLasCuentasSeListanSoloConSusCambios(string Usuario, string Clave, bool Cuentas)
+            {
+                var Menú = await IngresarAsync(Usuario, Clave);
+                var Miembro = Servidor.Almacén.Miembros.Single(M => M.Usuario == Usuario);
+                if (Cuentas) Miembro.Sueldo = null; else Miembro.Socio = null;
+                Tocar(Menú, "VariacionAhorro.png");
+                var Vm = (VariaciónAhorroViewModel)Assert.IsType<Vista.VariaciónAhorro>(Plataforma.PáginaActual).BindingContext;
+
+                await Esperar(() => !Cargando);
+                Assert.Equal(Cuentas, Vm.Model != null);
+            }
+        }
+
         [Fact]
         public async Task VariaciónDeAhorroDesdeLaListaHastaElComprobanteYQuedaPendiente()
         {

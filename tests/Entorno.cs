@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Brinebex.CoopApp;
 using CoopHost;
 using CoopServer;
@@ -57,6 +59,20 @@ namespace CoopApp.Tests
             Botón(Login, "Acceder").Command.Execute(null);
             return await Esperar(() => Plataforma.PáginaActual as Brinebex.CoopApp.View.Principal);
         }
+
+        /// <summary>
+        /// A device whose culture writes decimals with a comma, for the rest of the test and the
+        /// work that it starts.
+        /// </summary>
+        protected static void ComaDecimal()
+        {
+            var Cultura = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            Cultura.NumberFormat.NumberDecimalSeparator = ",";
+            Cultura.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = Cultura;
+        }
+
+        protected static bool Cargando => ((UserDialogs)UserDialogs.Instance).IsLoading;
 
         /// <summary>
         /// Waits until the value is there (the app's commands are async void).

@@ -74,6 +74,14 @@ namespace CoopApp.Tests
         static Crédito[] UnCrédito => new[] {
             new Crédito { Tipo = 3, AplicadoAnterior = 2000, AplicadoActual = 2100, Descuento = 2200, BalanceCapital = 30000, InterésPendiente = 300 } };
 
+        [Fact]
+        public void LasEtiquetasDeLosMesesSeLeenAntesDeLlegarYCortas()
+        {
+            var Modelo = new Brinebex.CoopApp.Model.EstadoCuenta { DescuentoActualLabel = "Dic" };
+
+            Assert.Equal((null, "Dic"), (Modelo.DescuentoAnteriorLabel, Modelo.DescuentoActualLabel));
+        }
+
         [Theory]
         [InlineData(true, false, 1500, 1700, 1900, 15000, 0)]
         [InlineData(false, true, 2000, 2100, 2200, 0, 30000)]

@@ -119,10 +119,11 @@ namespace CoopApp.Tests
         {
             var Página = await Abrir<SolicitudSocio>("Solicitud.png");
             var Contexto = (SolicitudSocioViewModel)Página.BindingContext;
+            Assert.Null(Contexto.TiposSolicitudes); // read before the types are in, as a binding may
             var Solicitudes = await Esperar(() => Contexto.Solicitudes);
             Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 101 && S.Tipo == "Nuevo préstamo" && S.SubTipo == "Préstamo Inversión");
             Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 201 && S.Tipo == "Nueva cuenta de ahorro" && S.SubTipo == "Ahorro Vacacional");
-            await Esperar(() => { try { return Contexto.TiposSolicitudes; } catch (ArgumentNullException) { return null; } });
+            await Esperar(() => Contexto.TiposSolicitudes);
 
             Assert.True(Buscar<Image>(Página).Single(I => (I.Source as FileImageSource)?.File == "AddButton.png").IsVisible);
             Tocar(Página, "AddButton.png");
@@ -166,12 +167,13 @@ namespace CoopApp.Tests
             var Todas = await Esperar(() => Contexto.Solicitudes);
             var Número = Entrada(Página, "Escriba aquí su número de solicitud");
 
+            // Each keystroke filters at once, in the order typed.
+            Número.Text = "5";
             Número.Text = "50";
-            await Esperar(() => Contexto.Solicitudes != Todas);
             Assert.Equal(new long[] { 501, 502 }, Contexto.Solicitudes.Select(S => S.SolicitudSocioId).OrderBy(N => N));
 
             Número.Text = "";
-            await Esperar(() => Contexto.Solicitudes == Todas);
+            Assert.Same(Todas, Contexto.Solicitudes);
         }
     }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Brinebex.CoopApp.Helpers;
+using Brinebex.CoopApp.Service;
 using Brinebex.CoopApp.View;
 using Brinebex.CoopApp.ViewModel;
 using CoopHost;
@@ -75,13 +77,15 @@ namespace CoopApp.Tests
         }
 
         [Theory]
-        [InlineData("03100456789", 0, true)]
-        [InlineData("0310045678", 0, false)]
-        [InlineData("0310045678A", 0, false)]
-        [InlineData("03100456789", 1, false)]
-        public void ValidarPideCédulaDeOnceDígitosYDieciochoAños(string Cédula, int DíasParaLosDieciocho, bool Habilitado)
+        [InlineData("03100456789", "0", 0, true)]
+        [InlineData("0310045678", "0", 0, false)]
+        [InlineData("0310045678A", "0", 0, false)]
+        [InlineData("03100456789", "0", 1, false)]
+        [InlineData("03100456789", "", 0, false)]
+        [InlineData("03100456789", "1O04", 0, false)]
+        public void ValidarPideCédulaDeOnceDígitosCódigoNuméricoYDieciochoAños(string Cédula, string Código, int DíasParaLosDieciocho, bool Habilitado)
         {
-            var Página = Identificarse(Cédula, "0", DateTime.Today.AddYears(-18).AddDays(DíasParaLosDieciocho));
+            var Página = Identificarse(Cédula, Código, DateTime.Today.AddYears(-18).AddDays(DíasParaLosDieciocho));
 
             Assert.Equal(Habilitado, Botón(Página, "Validar").IsEnabled);
         }
@@ -97,6 +101,19 @@ namespace CoopApp.Tests
 
             Assert.Equal(Mensaje, Modelo(Página).Mensaje);
             Assert.False(Botón(Página, "Continuar").IsEnabled);
+        }
+
+        [Fact]
+        public async Task UnaRespuestaFallidaDelServidorOcultaLaCargaYDejaSuMotivo()
+        {
+            IniciarApp();
+            Constants.RestUrl = Servidor.Dirección + "/no/{0}"; // a path the server does not serve
+            var Servicio = new EscalarService(true);
+
+            Assert.False(await Servicio.ValidaSocio("03100456789", 1004, new DateTime(1992, 7, 21)));
+            Assert.Equal(("Not Found", false), (Constants.ExceptionMessageAsync, Cargando));
+            Assert.Null(await Servicio.Execute("Cedula registrada", "03100456789", "Int32"));
+            Assert.Equal(("Not Found", false), (Constants.ExceptionMessageAsync, Cargando));
         }
 
         [Theory]

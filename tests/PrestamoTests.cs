@@ -86,6 +86,7 @@ namespace CoopApp.Tests
             Capturar.ForEach(B => B.SendClicked());
             var Continuar = Botón(Cédula, "Continuar");
             await Esperar(() => Continuar.IsEnabled);
+            ComaDecimal(); // the rate and the fee still reach the server as numbers
             Continuar.SendClicked();
 
             var Comprobante = await Esperar(() => Plataforma.PáginaActual as Comprobante);
@@ -171,6 +172,22 @@ namespace CoopApp.Tests
         public void ToTextEscribeElMontoEnPalabras(string Monto, string Texto)
         {
             Assert.Equal(Texto, decimal.Parse(Monto, CultureInfo.InvariantCulture).ToText());
+        }
+
+        /// <summary>A statement that comes with no credits list, on a server of its own.</summary>
+        public class SinCréditos : PruebaApp
+        {
+            public SinCréditos(ServidorFixture Fixture) : base(Fixture) { }
+
+            [Fact]
+            public async Task ElRefinanciadoSeAbreConSuMontoMáximoComoLímite()
+            {
+                Servidor.Almacén.Miembros.Single(M => M.Usuario == "jperez").Créditos = null;
+                Tocar(await IngresarAsync("jperez", "clave123"), "SolicitudPrestamo.png");
+                var VM = (SolicitudPréstamoViewModel)(await LlenarAsync(await ListaAsync(), 10000009, "100000", "24")).BindingContext;
+
+                Assert.Equal(VM.Seleccion.Tipo.MontoMáximo, VM.LimiteCrédito);
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Brinebex.CoopApp.Helpers;
 using SolicitudRetiroAhorroModel = Brinebex.CoopApp.Model.SolicitudRetiroAhorroModel;
 using Brinebex.CoopApp.View;
 using Brinebex.CoopApp.ViewModel;
@@ -58,7 +59,7 @@ namespace CoopApp.Tests
         public async Task RetiroDesdeLaListaHastaElComprobanteConLaFotoDeLaCuentaBancaria()
         {
             var (Vm, Filas) = await AbrirRetiros("mrodriguez", "maria2026");
-            var Página = Retirar(Filas, 200202, "5000");
+            var Página = Retirar(Filas, 200202, "5000.5");
             Assert.Equal((7000m, 1m), (Vm.Entity.Cuenta.Disponible, Vm.MontoRetiroMinimo));
 
             foreach (var Imagen in Buscar<Image>(Página).Where(I => (I.Source as FileImageSource)?.File == "ButtonRemoveRed.png"))
@@ -68,15 +69,28 @@ namespace CoopApp.Tests
                          Plataforma.Alertas.Select(A => (A.Título, A.Mensaje)));
 
             Botón(Página, "Solicitar").Command.Execute(null);
+            ComaDecimal(); // the amount still reaches the server as a number
             await Fotografiar(true);
 
             var Recibo = (ComprobanteViewModel)(await Esperar(() => Plataforma.PáginaActual as Comprobante)).BindingContext;
             var Retiro = Servidor.Almacén.SolicitudesRetirosAhorros.Single(S => S.SolicitudRetiroAhorroId.ToString() == Recibo.Numero);
-            Assert.Equal((1002, 10000004, 8000m, 5000m, (byte)1), (Retiro.CódigoSocio, Retiro.TipoCuentaId, Retiro.Balance, Retiro.MontoRetiro, Retiro.EstadoId));
+            Assert.Equal((1002, 10000004, 8000m, 5000.5m, (byte)1), (Retiro.CódigoSocio, Retiro.TipoCuentaId, Retiro.Balance, Retiro.MontoRetiro, Retiro.EstadoId));
             Assert.Equal(("Solicitud de retiro", "AHORRO INFANTIL"), (Recibo.Tipo, Recibo.Servicio));
             var Imágenes = Servidor.Almacén.Imágenes.Where(I => I.Entidad == "SolicitudesRetirosAhorros" && I.ReferenciaId == Retiro.SolicitudRetiroAhorroId);
             Assert.Equal(new[] { "Anverso", "Reverso", "Cuenta bancaria" }, Imágenes.Select(I => I.Nombre));
             Assert.All(Imágenes, I => Assert.NotEmpty(I.Data));
+        }
+
+        [Fact]
+        public async Task UnaFallaAlCargarLasCuentasSeMuestraYOcultaLaCarga()
+        {
+            var Menú = await IngresarAsync("jperez", "clave123");
+            Constants.RestUrl = Servidor.Dirección + "/no/{0}"; // a path the server does not serve
+            Tocar(Menú, "RETIRODEAHORROS.png");
+            var Vm = (SolicitudRetiroAhorroViewModel)Assert.IsType<SolicitudesRetirosAhorros>(Plataforma.PáginaActual).BindingContext;
+
+            await Esperar(() => Vm.Mensaje == "Not Found");
+            Assert.False(Cargando);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -45,14 +46,15 @@ namespace Brinebex.CoopApp.Helpers
         #endregion
         #region Post
         /// <summary>
-        /// Each argument is escaped so a text cannot split the query.
+        /// Each argument is escaped so a text cannot split the query; numbers take the invariant
+        /// culture's format.
         /// </summary>
         public static string Format(string Url, object[] Args)
         {
             if (Args == null)
                 return Url;
 
-            return string.Format(Url, Args.Select(A => (object)Uri.EscapeDataString(Convert.ToString(A) ?? string.Empty)).ToArray());
+            return string.Format(Url, Args.Select(A => (object)Uri.EscapeDataString(Convert.ToString(A, CultureInfo.InvariantCulture) ?? string.Empty)).ToArray());
         }
 
         private async Task<R> Post<R>(string Parameters)

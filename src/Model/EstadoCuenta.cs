@@ -206,9 +206,10 @@ namespace Brinebex.CoopApp.Model{
 		private string _DescuentoAnteriorLabel;
 		public string DescuentoAnteriorLabel {
 			// The getter keeps the first three and last four characters joined by a space, e.g.
-			// "abcdefghij" gives "abc ghij". It throws while the value is null or shorter than
-			// four characters, and bindings may read it before a value is set.
-			get {return this._DescuentoAnteriorLabel.Substring(0,3) + " " + this._DescuentoAnteriorLabel.Substring(this._DescuentoAnteriorLabel.Length - 4,4);}
+			// "abcdefghij" gives "abc ghij". A null value, as bindings may read before it is set,
+			// or one shorter than four characters is given as it is.
+			get {if (this._DescuentoAnteriorLabel == null || this._DescuentoAnteriorLabel.Length < 4) return this._DescuentoAnteriorLabel;
+				return this._DescuentoAnteriorLabel.Substring(0,3) + " " + this._DescuentoAnteriorLabel.Substring(this._DescuentoAnteriorLabel.Length - 4,4);}
 			set {
 				this._DescuentoAnteriorLabel = value;
 				this.OnPropertyChanged("DescuentoAnteriorLabel");
@@ -216,7 +217,8 @@ namespace Brinebex.CoopApp.Model{
 		}
 		private string _DescuentoActualLabel;
 		public string DescuentoActualLabel{
-			get {return this._DescuentoActualLabel.Substring(0,3) + " " + this._DescuentoActualLabel.Substring(this._DescuentoActualLabel.Length - 4,4);}
+			get {if (this._DescuentoActualLabel == null || this._DescuentoActualLabel.Length < 4) return this._DescuentoActualLabel;
+				return this._DescuentoActualLabel.Substring(0,3) + " " + this._DescuentoActualLabel.Substring(this._DescuentoActualLabel.Length - 4,4);}
 			set {
 				this._DescuentoActualLabel = value;
 				this.OnPropertyChanged("DescuentoActualLabel");
@@ -242,9 +244,8 @@ namespace Brinebex.CoopApp.Model{
 		}
 
 		/// <summary>
-		/// Only the deduction totals are zeroed first. TotalAhorros, TotalCréditos,
-		/// TotalCréditosInterés and both heights are assigned only when their list has items, so
-		/// otherwise they keep earlier values.
+		/// Every total and both heights are zeroed first, then summed from each list that has
+		/// items.
 		/// </summary>
 		public void Summary(){
 			TotalDescuentoAnterior = 0;
@@ -254,6 +255,11 @@ namespace Brinebex.CoopApp.Model{
 			TotalDescuentoActualAhorros = 0;
 			TotalDescuentoActualCréditos = 0;
 			TotalDeducciones = 0;
+			TotalAhorros = 0;
+			AhorrosHeightRequest = 0;
+			TotalCréditos = 0;
+			TotalCréditosInterés = 0;
+			CréditosHeightRequest = 0;
 			if (Ahorros != null && Ahorros.Any()){
 				TotalDescuentoAnteriorAhorros = Ahorros.Select(S => S.AplicadoAnterior).Sum();
 				TotalDescuentoActualAhorros = Ahorros.Select(S => S.AplicadoActual).Sum();

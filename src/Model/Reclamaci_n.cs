@@ -36,13 +36,12 @@ namespace Brinebex.CoopApp.Model
 		{
 			get
 			{
-				// The hours use "hh", the 12-hour clock with no AM/PM mark, so morning and evening
-				// times print alike.
+				// The hours use "HH", the 24-hour clock, so morning and evening times differ.
 				return string.Format(
 					"Numero de reclamación: {0}\\{1}\\{2}",
 					this.ReclamaciónId,
 					this.Descripción,
-					this.Fecha.ToString("dd-MM-yyyy hh:mm")
+					this.Fecha.ToString("dd-MM-yyyy HH:mm")
 				);
 			}
 		}

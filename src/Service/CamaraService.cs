@@ -32,15 +32,14 @@ namespace Brinebex.CoopApp.Service
         #region Seleccionar
 
         /// <summary>
-        /// Picks from the gallery, but still returns null when there is no camera. A cancelled
-        /// picker also gives null.
+        /// Picks from the gallery; null when picking is not supported or the picker is cancelled.
         /// </summary>
         public async Task<MediaFile> Seleccionar()
         {
             MediaFile _MediaFile = null;
             try
             {
-                if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
+                if (!CrossMedia.Current.IsPickPhotoSupported)
                     return null;
 
                 _MediaFile = await CrossMedia.Current.PickPhotoAsync();

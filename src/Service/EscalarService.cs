@@ -31,6 +31,7 @@ namespace Brinebex.CoopApp.Service
         /// </summary>
         private void Load()
         {
+            Client?.Dispose();
             Client = new HttpClient()
             {
                 MaxResponseContentBufferSize = 1024000,
@@ -49,8 +50,8 @@ namespace Brinebex.CoopApp.Service
 
         /// <summary>
         /// Returns the service's record on an "OK" result, otherwise null with the reason in
-        /// Constants.ExceptionMessageAsync. A non-success HTTP status also yields null but leaves
-        /// that message empty.
+        /// Constants.ExceptionMessageAsync. A non-success HTTP status also yields null, with its
+        /// reason phrase as that message.
         /// </summary>
         public async Task<object> Execute(string Selección, string Parámetro, string TipoRespuesta)
         {
@@ -85,15 +86,13 @@ namespace Brinebex.CoopApp.Service
 
                 var response = await Client.PostAsync(url, Body);
 
+                if (_ShowProgress)
+                {
+                    UserDialogs.Instance.HideLoading();
+                }
+
                 if (response.IsSuccessStatusCode)
                 {
-                    // The loading dialog is hidden only on a success status; other statuses return
-                    // with it still shown.
-                    if (_ShowProgress)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                    }
-
                     var data = JsonConvert.DeserializeObject<ServiceResult<object>>(await response.Content.ReadAsStringAsync());
 
                     if (data.Result == "OK")
@@ -104,6 +103,10 @@ namespace Brinebex.CoopApp.Service
                     {
                         Constants.ExceptionMessageAsync = data.Message;
                     }
+                }
+                else
+                {
+                    Constants.ExceptionMessageAsync = response.ReasonPhrase;
                 }
             }
             catch (Exception ex)
@@ -180,12 +183,11 @@ namespace Brinebex.CoopApp.Service
 
                 var response = await Client.PostAsync(url, Body);
 
+                // Unlike Execute, the dialog is hidden here whether or not progress was requested.
+                Dialog.HideLoading();
+
                 if (response.IsSuccessStatusCode)
                 {
-                    // Unlike Execute, the dialog is hidden here whether or not progress was
-                    // requested.
-                    Dialog.HideLoading();
-
                     var data = JsonConvert.DeserializeObject<ServiceResult<bool>>(await response.Content.ReadAsStringAsync());
 
                     if (data.Result == "OK")
@@ -196,6 +198,10 @@ namespace Brinebex.CoopApp.Service
                     {
                         Constants.ExceptionMessageAsync = data.Message;
                     }
+                }
+                else
+                {
+                    Constants.ExceptionMessageAsync = response.ReasonPhrase;
                 }
             }
             catch (Exception ex)

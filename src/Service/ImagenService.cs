@@ -30,15 +30,16 @@ namespace Brinebex.CoopApp.Service
         #endregion
         #region Insert
         /// <summary>
-        /// Returns the new image id, or 0 if the upload or the record fails. The values go into the
-        /// query string without escaping.
+        /// Returns the new image id, or 0 if the upload or the record fails. The values are escaped
+        /// in the query string.
         /// </summary>
         public async Task<long> Insert(string Entidad, long ReferenciaId, string Nombre, string Descripción, MediaFile File, string Extensión, string FileName)
         {
             if (await UploadFile(File))
             {
                 var Object = await Execute(string.Format("CreaImagen?Entidad={0}&ReferenciaId={1}&Nombre={2}&Descripción={3}&Extensión={4}&FileName={5}",
-                                    Entidad, ReferenciaId, Nombre, Descripción, Extensión, FileName));
+                                    Uri.EscapeDataString(Entidad), ReferenciaId, Uri.EscapeDataString(Nombre), Uri.EscapeDataString(Descripción),
+                                    Uri.EscapeDataString(Extensión), Uri.EscapeDataString(FileName)));
 
                 if (Object != null && Functions.IsNumeric(Object))
                     return (long)Object;
@@ -53,6 +54,7 @@ namespace Brinebex.CoopApp.Service
             MultipartFormDataContent FormData = new MultipartFormDataContent();
             FormData.Add(new StreamContent(_mediaFile.GetStream()), "\"file\"", "\"" + _mediaFile.Path + "\"");
 
+            using (FormData)
             using (HttpClient httpClient = new HttpClient())
             {
                 var url = string.Format(Constants.RestUrl, "Upload");
@@ -61,8 +63,8 @@ namespace Brinebex.CoopApp.Service
                 var _response = await response.Content.ReadAsStringAsync();
                 httpClient.Dispose();
 
-                // Any reply other than "no files" counts as success, including error pages.
-                return _response != "no files";
+                // A success status with any reply other than "no files" counts as stored.
+                return response.IsSuccessStatusCode && _response != "no files";
             }
         }
         #endregion

@@ -1,6 +1,7 @@
 using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace Brinebex.CoopApp.Service
@@ -20,7 +21,7 @@ namespace Brinebex.CoopApp.Service
         /// </summary>
         public async Task<long> Insert(int TipoAhorroId, decimal Monto)
         {
-            string Parameter = string.Format("CreaSolicitudAhorro?TipoAhorroId={0}&Monto={1}", TipoAhorroId, Monto);
+            string Parameter = string.Format(CultureInfo.InvariantCulture, "CreaSolicitudAhorro?TipoAhorroId={0}&Monto={1}", TipoAhorroId, Monto);
 
             object Result = await Execute(Parameter);
 

@@ -1,6 +1,7 @@
 using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace Brinebex.CoopApp.Service
@@ -15,12 +16,11 @@ namespace Brinebex.CoopApp.Service
         }
 
         /// <summary>
-        /// The decimals are formatted with the current culture; a comma decimal separator reaches
-        /// the query unescaped.
+        /// The decimals are formatted in the invariant culture, whatever the device's.
         /// </summary>
         public async Task<long> Insert(int Tipo, decimal Monto, short Plazo, decimal Tasa, decimal Cuota)
         {
-            string Parameter = string.Format("CreaSolicitudPrestamo?Tipo={0}&Monto={1}&Plazo={2}&Tasa={3}&Cuota={4}", Tipo, Monto, Plazo, Tasa, Cuota);
+            string Parameter = string.Format(CultureInfo.InvariantCulture, "CreaSolicitudPrestamo?Tipo={0}&Monto={1}&Plazo={2}&Tasa={3}&Cuota={4}", Tipo, Monto, Plazo, Tasa, Cuota);
 
             object Result = await Execute(Parameter);
 

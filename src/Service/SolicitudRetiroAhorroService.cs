@@ -1,6 +1,7 @@
 using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace Brinebex.CoopApp.Service
@@ -27,11 +28,11 @@ namespace Brinebex.CoopApp.Service
         }
 
         /// <summary>
-        /// Returns the new request's id or 0. The amounts use the current culture's number format.
+        /// Returns the new request's id or 0. The amounts use the invariant culture's number format.
         /// </summary>
         public async Task<long> Insert(int TipoCuentaId, decimal Balance, decimal MontoPignorado, decimal MontoRetiro)
         {
-            string Parameter = string.Format("CreaSolicitudRetiroAhorro?TipoCuentaId={0}&Balance={1}&MontoPignorado={2}&MontoRetiro={3}", TipoCuentaId, Balance, MontoPignorado, MontoRetiro);
+            string Parameter = string.Format(CultureInfo.InvariantCulture, "CreaSolicitudRetiroAhorro?TipoCuentaId={0}&Balance={1}&MontoPignorado={2}&MontoRetiro={3}", TipoCuentaId, Balance, MontoPignorado, MontoRetiro);
 
             object Result = await Execute(Parameter);
 

@@ -1,6 +1,7 @@
 using Brinebex.CoopApp.Helpers;
 using Brinebex.CoopApp.Model;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace Brinebex.CoopApp.Service
@@ -20,7 +21,7 @@ namespace Brinebex.CoopApp.Service
         public async Task<long> Insert(int CódigoCuenta, decimal Monto)
         {
             // The parameter names are lower case here, unlike the other endpoints.
-            string Parameter = string.Format("CreaSolicitudVariacionAhorros?cuenta={0}&monto={1}", CódigoCuenta, Monto);
+            string Parameter = string.Format(CultureInfo.InvariantCulture, "CreaSolicitudVariacionAhorros?cuenta={0}&monto={1}", CódigoCuenta, Monto);
 
             object Result = await Execute(Parameter);
 

@@ -26,13 +26,13 @@ namespace Brinebex.CoopApp.View
             Application.Current.MainPage = new Principal();
         }
 
-	    async void CustomEntry_TextChanged(object sender, TextChangedEventArgs e)
+	    void CustomEntry_TextChanged(object sender, TextChangedEventArgs e)
 	    {
 	        long parsedId;
 	        // Empty, non-numeric or out-of-range text becomes null.
 	        var SolicitudSocioId = long.TryParse((sender as Entry).Text, out parsedId) ? (long?)parsedId : null;
-	        // Buscar runs on a pool thread, keeping the UI thread free while typing.
-	        await System.Threading.Tasks.Task.Run(() => { Context.Buscar(SolicitudSocioId); });
+	        // Buscar runs on the UI thread, so each keystroke's filter lands in the order typed.
+	        Context.Buscar(SolicitudSocioId);
 	    }
 
 	    void AddButton_Click(object sender, System.EventArgs e)

@@ -197,7 +197,7 @@ namespace Brinebex.CoopApp.ViewModel
         {
             Tab = 0;
             // Starts at "0" because ValidarSocio calls int.Parse on it; an empty or non-numeric
-            // value would throw there.
+            // value disables Validar.
             CódigoSocio = "0";
             FechaNacimiento = new DateTime(1980, 1, 1);
             Solicitud = new SolicitudAcceso();
@@ -266,7 +266,7 @@ namespace Brinebex.CoopApp.ViewModel
             PuedeContinuar = false;
             // The identity number must be exactly 11 digits, e.g. "00112345678".
             bool CédulaOk = Functions.IsNumeric(Cédula) && Cédula.Length == 11;
-            bool Codok = true;
+            bool Codok = int.TryParse(CódigoSocio, out _);
             // Birth date must make the member at least 18 years old at the current date.
             bool FechaOk = Functions.Years(FechaNacimiento, DateTime.Now) >= 18;
             return CédulaOk && Codok && FechaOk;

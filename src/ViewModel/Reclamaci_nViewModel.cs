@@ -205,6 +205,7 @@ namespace Brinebex.CoopApp.ViewModel
                         };
 
                         Texto = string.Empty;
+                        if (Reclamaciones == null) Reclamaciones = new ObservableCollection<Reclamación>();
                         Reclamaciones.Add(NewItem);
                         Resumen();
 

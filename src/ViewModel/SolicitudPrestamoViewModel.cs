@@ -471,7 +471,7 @@ namespace Brinebex.CoopApp.ViewModel
 
             if (Seleccion.Tipo.Tipo == 10000009) //Refinanciado
             {
-                Crédito CréditoActual = Cuentas.Créditos.Where(W => W.Tipo == 10000009 && W.BalanceCapital > 0).DefaultIfEmpty().First();
+                Crédito CréditoActual = Cuentas.Créditos?.Where(W => W.Tipo == 10000009 && W.BalanceCapital > 0).DefaultIfEmpty().First();
 
                 if (CréditoActual != null)
                 {

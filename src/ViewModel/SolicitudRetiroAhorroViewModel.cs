@@ -289,32 +289,40 @@ namespace Brinebex.CoopApp.ViewModel
             // before raising Solicitando.
             GuardarCommand = new Helpers.RelayCommand(() => EnSolicitando(), () => PuedeGuardar());
             Dialog.ShowLoading();
-            CuentasRetiros = await new CuentaRetiroService(false).Search();
-            SolicitudesRetirosAhorros = await new SolicitudRetiroAhorroService(false).SearchPending();
-
-            // Left join on TipoCuentaId: every account appears even without a pending request
-            // (LeftJoin is then null), and an account type matching several pending requests
-            // yields one row per request.
-            var Modelo = from C in CuentasRetiros
-                         join S in SolicitudesRetirosAhorros on C.TipoCuentaId equals S.TipoCuentaId into lj
-                         from LeftJoin in lj.DefaultIfEmpty()
-                         select new
-                         {
-                             C,
-                             LeftJoin
-                         };
-
-
-            Model = new ObservableCollection<SolicitudRetiroAhorroModel>(Modelo.Select(_ => (new SolicitudRetiroAhorroModel() {  Cuenta = _.C, Solicitud =  _.LeftJoin })));
-
-            Generales = await new ParámetrosGeneralesService(false).Search();
-            // A blocking condition only fills Mensaje; it does not disable the withdraw commands.
-            if (!Generales.PuedeSolicitarNuevoServicio)
+            try
             {
-                Mensaje = Generales.PuedeSolicitarNuevoServicioDescripción;
-            }
+                CuentasRetiros = await new CuentaRetiroService(false).Search();
+                SolicitudesRetirosAhorros = await new SolicitudRetiroAhorroService(false).SearchPending();
 
-            Dialog.HideLoading();
+                // Left join on TipoCuentaId: every account appears even without a pending request
+                // (LeftJoin is then null), and an account type matching several pending requests
+                // yields one row per request.
+                var Modelo = from C in CuentasRetiros
+                             join S in SolicitudesRetirosAhorros on C.TipoCuentaId equals S.TipoCuentaId into lj
+                             from LeftJoin in lj.DefaultIfEmpty()
+                             select new
+                             {
+                                 C,
+                                 LeftJoin
+                             };
+
+
+                Model = new ObservableCollection<SolicitudRetiroAhorroModel>(Modelo.Select(_ => (new SolicitudRetiroAhorroModel() {  Cuenta = _.C, Solicitud =  _.LeftJoin })));
+
+                Generales = await new ParámetrosGeneralesService(false).Search();
+                // A blocking condition only fills Mensaje; it does not disable the withdraw commands.
+                if (!Generales.PuedeSolicitarNuevoServicio)
+                {
+                    Mensaje = Generales.PuedeSolicitarNuevoServicioDescripción;
+                }
+
+                Dialog.HideLoading();
+            }
+            catch (Exception)
+            {
+                Mensaje = CoopApp.Helpers.Constants.ExceptionMessageAsync;
+                Dialog.HideLoading();
+            }
 
         }
 

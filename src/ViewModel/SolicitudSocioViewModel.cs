@@ -40,8 +40,8 @@ namespace Brinebex.CoopApp.ViewModel
             get
             {
                 // Each read returns a fresh filtered copy that excludes type 10, so items added to
-                // it are not kept; reading before Cargar finishes throws because the field is
-                // null.
+                // it are not kept; before Cargar finishes it is null.
+                if (_TiposSolicitudes == null) return null;
                 return new ObservableCollection<TipoReclamación>(_TiposSolicitudes.Where(W => W.TipoReclamaciónId != 10).ToList());
             }
             set

@@ -38,7 +38,7 @@ namespace Brinebex.CoopApp.ViewModel
             set
             {
                 _Variaciones = value;
-                OnPropertyChanged("_Variaciones");
+                OnPropertyChanged("Variaciones");
             }
         }
         #endregion
@@ -217,7 +217,8 @@ namespace Brinebex.CoopApp.ViewModel
         #region Cargar
         /// <summary>
         /// Loads variations first because Resumen reads Variaciones to attach each account's
-        /// pending request. Any exception here is unobserved since the method is async void.
+        /// pending request; when the variations, the accounts, the types or the parameters fail to
+        /// load, the loading dialog is hidden and loading stops there.
         /// </summary>
         public async void Cargar()
         {
@@ -225,7 +226,7 @@ namespace Brinebex.CoopApp.ViewModel
             this.Variaciones = await new VariaciónAhorroService(false).Search();
 
             var _Cuentas = await new EstadoCuentaService(false).Search();
-            if (_Cuentas != null)
+            if (_Cuentas != null && this.Variaciones != null)
             {
                 this.Cuentas = _Cuentas;
                 Resumen();
@@ -234,8 +235,11 @@ namespace Brinebex.CoopApp.ViewModel
                 if (TiposAhorros != null)
                 {
                     this.Generales = await new ParámetrosGeneralesService(false).Search();
-                    // Generales is used without a null check, so an empty response from the
-                    // parameters service throws here.
+                    if (this.Generales == null)
+                    {
+                        Dialog.HideLoading();
+                        return;
+                    }
                     this.Disponible = Generales.Disponible;
 
                     // Savings types the member has no account for yet; later narrowed by pending

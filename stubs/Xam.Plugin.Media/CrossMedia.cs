@@ -22,6 +22,7 @@ namespace Plugin.Media
 
         public bool IsCameraAvailable { get; set; } = true;
         public bool IsTakePhotoSupported { get; set; } = true;
+        public bool IsPickPhotoSupported { get; set; } = true;
 
         public Task<bool> Initialize()
         {
