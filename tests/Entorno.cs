@@ -72,6 +72,7 @@ namespace CoopApp.Tests
             CultureInfo.CurrentCulture = Cultura;
         }
 
+        /// <summary>Whether the loading dialog is shown.</summary>
         protected static bool Cargando => ((UserDialogs)UserDialogs.Instance).IsLoading;
 
         /// <summary>
