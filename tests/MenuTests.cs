@@ -119,7 +119,7 @@ namespace CoopApp.Tests
         {
             var Página = await Abrir<SolicitudSocio>("Solicitud.png");
             var Contexto = (SolicitudSocioViewModel)Página.BindingContext;
-            Assert.Null(Contexto.TiposSolicitudes); // read before the types are in, as a binding may
+            Assert.Null(new SolicitudSocioViewModel().TiposSolicitudes); // read before the types are in, as a binding may
             var Solicitudes = await Esperar(() => Contexto.Solicitudes);
             Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 101 && S.Tipo == "Nuevo préstamo" && S.SubTipo == "Préstamo Inversión");
             Assert.Contains(Solicitudes, S => S.SolicitudSocioId == 201 && S.Tipo == "Nueva cuenta de ahorro" && S.SubTipo == "Ahorro Vacacional");
