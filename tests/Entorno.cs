@@ -85,7 +85,12 @@ namespace CoopApp.Tests
             {
                 var Resultado = Valor();
                 if (Resultado != null)
+                {
+                    // The app's code that set it may still be running on a pool thread (there is
+                    // no UI thread here): let it end before the test goes on.
+                    await Task.Delay(25);
                     return Resultado;
+                }
                 await Task.Delay(25);
             }
             throw new TimeoutException("Esperado y no llegó: " + typeof(T).Name + "; página: " + Plataforma.PáginaActual?.GetType().Name + "; alerta: " + Plataforma.ÚltimaAlerta?.Mensaje);
