@@ -33,6 +33,7 @@ namespace CoopApp.Tests
             var Principal = await IngresarAsync("jperez", "clave123");
             Tocar(Principal, "EstadoCuenta.png");
             var Página = await Esperar(() => Plataforma.PáginaActual as Brinebex.CoopApp.View.EstadoCuenta);
+            await Esperar(() => ((EstadoCuentaViewModel)Página.BindingContext).Model); // the page is read once it is filled
             // Meses anterior y actual; ahorros: balance 100,500; créditos: capital 40,000, interés 450;
             // deducciones: 3,450 de ahorros + 5,480.77 de créditos.
             var Hoy = DateTime.Today;
