@@ -10,7 +10,7 @@ using Xunit;
 
 namespace CoopApp.Tests
 {
-    /// <summary>Jobs 1 to 4: sign in, links, main menu, password change.</summary>
+    /// <summary>Sign in, links, main menu, password change.</summary>
     public class AccesoTests : PruebaApp
     {
         public AccesoTests(ServidorFixture Fixture) : base(Fixture) { }

@@ -12,7 +12,7 @@ using Modelo = Brinebex.CoopApp.Model;
 
 namespace CoopApp.Tests
 {
-    // Jobs 9 and 10: a savings deduction change and a new savings account, with the ID photos and the receipt.
+    // A savings deduction change and a new savings account, with the ID photos and the receipt.
     public class AhorrosTests : PruebaApp
     {
         public AhorrosTests(ServidorFixture Fixture) : base(Fixture) { }
@@ -41,7 +41,7 @@ namespace CoopApp.Tests
             Fotos.Anverso.CapturarCommand.Execute(null);
             Fotos.Reverso.CapturarCommand.Execute(null);
             await Esperar(() => Fotos.Anverso.TieneFoto && Fotos.Reverso.TieneFoto);
-            ((IButtonController)Botón(Página, "Continuar")).SendClicked();
+            Botón(Página, "Continuar").SendClicked();
         }
 
         void AsertarImágenes(string Entidad, long Id)
@@ -79,7 +79,7 @@ namespace CoopApp.Tests
             var Vm = (VariaciónAhorroViewModel)Lista.BindingContext;
             var ListView = Buscar<ListView>(Lista).Single();
             Assert.False(Botón(Fila(ListView, F => ((Modelo.VariaciónAhorroDetalle)F).Cuenta.CodigoCuenta == 200103), "Modificar").IsEnabled);
-            ((IButtonController)Botón(Fila(ListView, F => ((Modelo.VariaciónAhorroDetalle)F).Cuenta.CodigoCuenta == 200101), "Modificar")).SendClicked();
+            Botón(Fila(ListView, F => ((Modelo.VariaciónAhorroDetalle)F).Cuenta.CodigoCuenta == 200101), "Modificar").SendClicked();
 
             var Detalle = Assert.IsType<Vista.VariaciónAhorroDetalle>(Plataforma.PáginaActual);
             Assert.Equal(1950m, Vm.Minimo);

@@ -73,7 +73,7 @@ namespace CoopApp.Tests
         }
 
         /// <summary>Whether the loading dialog is shown.</summary>
-        protected static bool Cargando => ((UserDialogs)UserDialogs.Instance).IsLoading;
+        protected static bool Cargando => UserDialogs.Instance.IsLoading;
 
         /// <summary>
         /// Waits until the value is there (the app's commands are async void).

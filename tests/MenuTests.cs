@@ -178,7 +178,7 @@ namespace CoopApp.Tests
     }
 
     /// <summary>
-    /// Job 3 in full, on a store of its own: each icon of Principal opens its page with the member's data.
+    /// The whole main menu, on a store of its own: each icon of Principal opens its page with the member's data.
     /// </summary>
     public class MenúPrincipalTests : PruebaApp
     {

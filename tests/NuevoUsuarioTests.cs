@@ -11,7 +11,7 @@ using Xunit;
 
 namespace CoopApp.Tests
 {
-    /// <summary>Jobs 5 and 6: the new user's access request and the web registration.</summary>
+    /// <summary>The new user's access request and the web registration.</summary>
     public class NuevoUsuarioTests : PruebaApp
     {
         public NuevoUsuarioTests(ServidorFixture Fixture) : base(Fixture) { }

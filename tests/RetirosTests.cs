@@ -10,7 +10,7 @@ using Xunit;
 
 namespace CoopApp.Tests
 {
-    // Job 12: a savings withdrawal from the accounts list to the receipt.
+    // A savings withdrawal from the accounts list to the receipt.
     public class RetirosTests : PruebaApp
     {
         public RetirosTests(ServidorFixture Fixture) : base(Fixture) { }
@@ -37,7 +37,7 @@ namespace CoopApp.Tests
         // Retirar on that account's row, then the amount typed on SolicitudRetiroAhorro.
         static SolicitudRetiroAhorro Retirar(Xamarin.Forms.View[] Filas, int Cuenta, string Monto)
         {
-            ((IButtonController)Botón(Fila(Filas, Cuenta), "Retirar")).SendClicked();
+            Botón(Fila(Filas, Cuenta), "Retirar").SendClicked();
             var Página = Assert.IsType<SolicitudRetiroAhorro>(Plataforma.PáginaActual);
             Entrada(Página, "Monto del retiro").Text = Monto;
             return Página;
@@ -52,7 +52,7 @@ namespace CoopApp.Tests
             await Fotos.Reverso.CapturarAsync();
             if (CuentaBancaria)
                 await Fotos.CuentaBancaria.CapturarAsync();
-            ((IButtonController)Botón(Página, "Continuar")).SendClicked();
+            Botón(Página, "Continuar").SendClicked();
         }
 
         [Fact]

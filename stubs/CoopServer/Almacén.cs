@@ -1,5 +1,5 @@
 // Stand-in for the cooperative's REST server: the in-memory store, loaded from datos.json, and
-// the work each endpoint does on it (see shared API.md). One store per Servidor.
+// the work each endpoint does on it. One store per Servidor.
 using System.Globalization;
 using System.Text.Encodings.Web;
 using System.Text.Json;
