@@ -121,9 +121,8 @@ namespace Brinebex.CoopApp.ViewModel
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var exp = e.Message;
                 ++nErrores;
             }
             // Any exception is caught here and returns false. If the service call threw, Foto
@@ -162,9 +161,8 @@ namespace Brinebex.CoopApp.ViewModel
                 }
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var exp = e.Message;
                 ++nErrores;
             }
             return nErrores == 0;

@@ -91,11 +91,11 @@ namespace Brinebex.CoopApp.ViewModel
 
             // A null result covers both a failed search and no matching member, so both show the
             // same generic message.
-            Socio r = await new SocioService(true).Search();
+            Socio SocioEncontrado = await new SocioService(true).Search();
 
-            if (r != null)
+            if (SocioEncontrado != null)
             {
-                Constants.Socio = r;
+                Constants.Socio = SocioEncontrado;
                 Application.Current.MainPage = new Principal();
             }
             else

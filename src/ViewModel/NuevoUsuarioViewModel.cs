@@ -83,14 +83,14 @@ namespace Brinebex.CoopApp.ViewModel
                 {
                     // Only these three area codes are offered; the chosen one is prefixed to the
                     // 7-digit phone number when the request is sent.
-                    string[] m = new string[]
+                    string[] Códigos = new string[]
                     {
                         "809",
                         "829",
                         "849"
                     };
 
-                    _CódigosÁreas = new ObservableCollection<string>(m);
+                    _CódigosÁreas = new ObservableCollection<string>(Códigos);
                 }
 
                 return _CódigosÁreas;
@@ -266,10 +266,10 @@ namespace Brinebex.CoopApp.ViewModel
             PuedeContinuar = false;
             // The identity number must be exactly 11 digits, e.g. "00112345678".
             bool CédulaOk = Functions.IsNumeric(Cédula) && Cédula.Length == 11;
-            bool Codok = int.TryParse(CódigoSocio, out _);
+            bool CódigoOk = int.TryParse(CódigoSocio, out _);
             // Birth date must make the member at least 18 years old at the current date.
             bool FechaOk = Functions.Years(FechaNacimiento, DateTime.Now) >= 18;
-            return CédulaOk && Codok && FechaOk;
+            return CédulaOk && CódigoOk && FechaOk;
         }
 
         private async void ValidarSocio()
@@ -444,12 +444,12 @@ namespace Brinebex.CoopApp.ViewModel
 
             // The phone is sent as area code plus local number, e.g. "809" + "5551234" =
             // "8095551234".
-            var Solicitudid = await new SolicitudAccesoService(false).Crear(Solicitud.Usuario, Cédula, Convert.ToInt32(CódigoSocio), Solicitud.Nombres, Solicitud.Apellidos, Solicitud.CorreoElectrónico, CódigoÁrea + Solicitud.Teléfono, Contraseña);
+            var SolicitudId = await new SolicitudAccesoService(false).Crear(Solicitud.Usuario, Cédula, Convert.ToInt32(CódigoSocio), Solicitud.Nombres, Solicitud.Apellidos, Solicitud.CorreoElectrónico, CódigoÁrea + Solicitud.Teléfono, Contraseña);
 
             Dialog.HideLoading();
 
             // A positive id means the request was created; zero or less is treated as a failure.
-            if (Solicitudid > 0)
+            if (SolicitudId > 0)
             {
                 Tab = 2;
                 PuedeContinuar = false;
@@ -458,7 +458,7 @@ namespace Brinebex.CoopApp.ViewModel
                 {
                     Tipo = "Solicitud de acceso al sistema",
                     Servicio = Solicitud.Usuario.ToUpper(),
-                    Numero = Solicitudid.ToString()
+                    Numero = SolicitudId.ToString()
                 };
             }
             else

@@ -91,7 +91,7 @@ namespace Brinebex.CoopApp.ViewModel
             List<Pin> Pins = new List<Pin>();
             foreach (var Oficina in Oficinas)
             {
-                Pin O = new Pin()
+                Pin Punto = new Pin()
                 {
                     Type = PinType.Generic,
                     Label = Oficina.Nombre,
@@ -99,7 +99,7 @@ namespace Brinebex.CoopApp.ViewModel
                     Position = new Position(Oficina.Latitud, Oficina.Longitud)
                 };
 
-                Pins.Add(O);
+                Pins.Add(Punto);
             }
 
             Puntos = new ObservableCollection<Pin>(Pins);

@@ -163,8 +163,7 @@ namespace Brinebex.CoopApp.ViewModel
 
                 if (Respuestas != null && Respuestas.Count > 0)
                 {
-                    var Respuesta = Respuestas.Where(W => W.ReclamaciónId == Item.ReclamaciónId).DefaultIfEmpty(null).FirstOrDefault();
-                    D.Respuesta = Respuesta;
+                    D.Respuesta = Respuestas.Where(W => W.ReclamaciónId == Item.ReclamaciónId).DefaultIfEmpty(null).FirstOrDefault();
                 }
 
                 Rt.Add(D);
@@ -270,8 +269,8 @@ namespace Brinebex.CoopApp.ViewModel
                             {
                                 foreach (var Item in Nuevas)
                                 {
-                                    Reclamación FIndReclamación = Reclamaciones.FirstOrDefault(F => F.ReclamaciónId == Item.ReclamaciónId);
-                                    FIndReclamación.Estado = 2;
+                                    Reclamación ReclamaciónEncontrada = Reclamaciones.FirstOrDefault(F => F.ReclamaciónId == Item.ReclamaciónId);
+                                    ReclamaciónEncontrada.Estado = 2;
                                     Respuestas.Add(Item);
                                     // Called once per new reply, so the list is rebuilt and
                                     // scrolled once per added reply.

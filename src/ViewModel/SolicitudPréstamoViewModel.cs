@@ -360,8 +360,7 @@ namespace Brinebex.CoopApp.ViewModel
 
                 if (Solicitudes != null && Solicitudes.Any(A => A.Tipo == Tipo.Tipo))
                 {
-                    var Solicitud = Solicitudes.Where(W => W.Tipo == Tipo.Tipo).OrderByDescending(O => O.Fecha).First();
-                    Item.Solicitud = Solicitud;
+                    Item.Solicitud = Solicitudes.Where(W => W.Tipo == Tipo.Tipo).OrderByDescending(O => O.Fecha).First();
                 }
 
                 else
@@ -371,8 +370,7 @@ namespace Brinebex.CoopApp.ViewModel
 
                 if (TiposPrestamosTemporada.Any(A => A.TipoCuentaId == Tipo.Tipo))
                 {
-                    var PréstamoTemporada = TiposPrestamosTemporada.Single(A => A.TipoCuentaId == Tipo.Tipo);
-                    Item.PréstamoTemporada = PréstamoTemporada;
+                    Item.PréstamoTemporada = TiposPrestamosTemporada.Single(A => A.TipoCuentaId == Tipo.Tipo);
                 }
 
                 Lista.Add(Item);
@@ -558,9 +556,9 @@ namespace Brinebex.CoopApp.ViewModel
                     }
 
                 }
-                catch (Exception Obj)
+                catch (Exception ex)
                 {
-                    Mensaje = Obj.Message;
+                    Mensaje = ex.Message;
                 }
             }
         }

@@ -247,7 +247,7 @@ namespace Brinebex.CoopApp.ViewModel
                             if (Generales.RequiereCuentaBancaria)
                             {
                                 await Task.Delay(1000);
-                                var ImagenCuentaBancariaId = await new ImagenService(false).GuardarFoto(SolicitudRetiroAhorroId, _CédulaViewModel.CuentaBancaria.Foto, "Cuenta bancaria", _CédulaViewModel.CuentaBancaria.NombreArchivo, "SolicitudesRetirosAhorros");
+                                await new ImagenService(false).GuardarFoto(SolicitudRetiroAhorroId, _CédulaViewModel.CuentaBancaria.Foto, "Cuenta bancaria", _CédulaViewModel.CuentaBancaria.NombreArchivo, "SolicitudesRetirosAhorros");
                             }
 
                             EnMuestraComprobante(SolicitudRetiroAhorroId);

@@ -131,8 +131,7 @@ namespace Brinebex.CoopApp.ViewModel
                     Servicio = TipoSolicitud.Nombre,
                     Numero = SolicitudSocioId.ToString()
                 };
-                var MyComprobante = new Comprobante(ComprobanteContext);
-                Application.Current.MainPage = MyComprobante;
+                Application.Current.MainPage = new Comprobante(ComprobanteContext);
             }
             else
             {

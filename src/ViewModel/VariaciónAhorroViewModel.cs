@@ -304,8 +304,7 @@ namespace Brinebex.CoopApp.ViewModel
                 if (this.Variaciones.Any(A => A.CódigoCuenta == Cuenta.CodigoCuenta && A.Estado == 1))
                 {
                     // Several pending variations may exist for one account; the highest id wins.
-                    var _Variación = this.Variaciones.Where(W => W.CódigoCuenta == Cuenta.CodigoCuenta && W.Estado == 1).OrderByDescending(O => O.SolicitudVariaciónAhorroId).First();
-                    Item.Variación = _Variación;
+                    Item.Variación = this.Variaciones.Where(W => W.CódigoCuenta == Cuenta.CodigoCuenta && W.Estado == 1).OrderByDescending(O => O.SolicitudVariaciónAhorroId).First();
                 }
                 Items.Add(Item);
             }
