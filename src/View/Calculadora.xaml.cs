@@ -26,7 +26,7 @@ namespace Brinebex.CoopApp.View
                     var view = new Amortización();
                     // The schedule page reuses the view model that raised the event, so it shows
                     // this calculation's figures.
-                    view.BindingContext = (CalculadoraViewModel)s;
+                    view.BindingContext = s;
                     Navigation.PushModalAsync(view);
                 }
             });

@@ -13,11 +13,11 @@ namespace Brinebex.CoopApp.View
 
 			internal object LoadDataTemplate ()
 			{
-				return CreateMovimientoCell ();
+				return CreateAhorroCell ();
 			}
 		}
 
-		static ViewCell CreateMovimientoCell ()
+		static ViewCell CreateAhorroCell ()
 		{
 			var grid = new Grid ();
 			grid.RowDefinitions.Add (new RowDefinition { Height = GridLength.Auto });

@@ -57,8 +57,7 @@ namespace Brinebex.CoopApp.View
         /// </summary>
         bool checkConnection()
         {
-            var cross = Plugin.Connectivity.CrossConnectivity.Current;
-            var isConnected = cross.IsConnected;
+            var isConnected = Plugin.Connectivity.CrossConnectivity.Current.IsConnected;
             if (!isConnected)
             {
                 this.DisplayAlert("Advertencia", Constants.NoInternet, "Ok");

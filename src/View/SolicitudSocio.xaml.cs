@@ -37,9 +37,9 @@ namespace Brinebex.CoopApp.View
 
 	    void AddButton_Click(object sender, System.EventArgs e)
 	    {
-	        var x = new SolicitudSocioDetalle();
-            x.BindingContext = Context;
-	        Navigation.PushModalAsync(x);
+	        var detalle = new SolicitudSocioDetalle();
+            detalle.BindingContext = Context;
+	        Navigation.PushModalAsync(detalle);
 	    }
     }
 }
