@@ -70,14 +70,14 @@ namespace Brinebex.CoopApp.Service
                 if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                     return null;
 
-                StoreCameraMediaOptions FileName = new StoreCameraMediaOptions
+                StoreCameraMediaOptions Opciones = new StoreCameraMediaOptions
                 {
                     Name = _Guid,
                     PhotoSize = PhotoSize.Small,
                     ModalPresentationStyle = MediaPickerModalPresentationStyle.OverFullScreen
                 };
 
-                _MediaFile = await CrossMedia.Current.TakePhotoAsync(FileName);
+                _MediaFile = await CrossMedia.Current.TakePhotoAsync(Opciones);
             }
             catch (TaskCanceledException)
             {

@@ -37,12 +37,12 @@ namespace Brinebex.CoopApp.Service
         {
             if (await UploadFile(File))
             {
-                var Object = await Execute(string.Format("CreaImagen?Entidad={0}&ReferenciaId={1}&Nombre={2}&Descripción={3}&Extensión={4}&FileName={5}",
+                var Result = await Execute(string.Format("CreaImagen?Entidad={0}&ReferenciaId={1}&Nombre={2}&Descripción={3}&Extensión={4}&FileName={5}",
                                     Uri.EscapeDataString(Entidad), ReferenciaId, Uri.EscapeDataString(Nombre), Uri.EscapeDataString(Descripción),
                                     Uri.EscapeDataString(Extensión), Uri.EscapeDataString(FileName)));
 
-                if (Object != null && Functions.IsNumeric(Object))
-                    return (long)Object;
+                if (Result != null && Functions.IsNumeric(Result))
+                    return (long)Result;
                 else
                     return 0;
             }
@@ -60,11 +60,11 @@ namespace Brinebex.CoopApp.Service
                 var url = string.Format(Constants.RestUrl, "Upload");
 
                 var response = await httpClient.PostAsync(url, FormData);
-                var _response = await response.Content.ReadAsStringAsync();
+                var Respuesta = await response.Content.ReadAsStringAsync();
                 httpClient.Dispose();
 
                 // A success status with any reply other than "no files" counts as stored.
-                return response.IsSuccessStatusCode && _response != "no files";
+                return response.IsSuccessStatusCode && Respuesta != "no files";
             }
         }
         #endregion

@@ -16,8 +16,7 @@ namespace Brinebex.CoopApp.Service
         }
 
         /// <summary>
-        /// Monto is formatted with the device's current culture, so the decimal separator follows
-        /// the device settings.
+        /// Monto is formatted in the invariant culture, whatever the device's.
         /// </summary>
         public async Task<long> Insert(int TipoAhorroId, decimal Monto)
         {
